@@ -91,7 +91,7 @@ namespace Runner.Movement
             var collisionFlag = ClassifyHit(hit);
             
             // solid collision
-            if (BitTest(solidLayerMask, hit.collider.gameObject.layer))
+            if (Utility.BitTest(solidLayerMask, hit.collider.gameObject.layer))
             {
                 // event is being fired off for the first time
                 if (IsPositiveEdge(collisionFlag, CollisionFlagsManual))

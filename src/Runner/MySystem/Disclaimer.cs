@@ -41,7 +41,7 @@ namespace Runner.MySystem
 			{
 				if (Input.GetButtonDown("Submit"))
 				{
-					playMenuItem.action();
+					playMenuItem.action.Invoke();
 				}
 			}
 			else

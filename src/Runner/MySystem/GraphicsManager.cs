@@ -51,6 +51,11 @@ namespace Runner.MySystem
 			tintMaterial.color = tintColors[index];
 		}
 
+		public void SetQualityLevel(MyIO.Quality quality)
+		{
+			QualitySettings.SetQualityLevel((int)quality);
+		}
+
 		public void SetBeaconColor(Theme theme)
 		{
 			SetBeaconColor(themeColors[(int)theme]);
