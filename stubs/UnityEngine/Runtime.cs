@@ -32,6 +32,8 @@ namespace UnityEngine
 		internal int yieldFixedStep;
 		internal float resumeTime;
 		internal bool done;
+		/// <summary> Ran to its end; a stopped coroutine never finishes, so what waits on it waits on, as in Unity. </summary>
+		internal bool finished;
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
@@ -269,6 +271,7 @@ namespace UnityEngine
 			}
 			if (!more || coroutine.done)
 			{
+				coroutine.finished = !coroutine.done;
 				coroutine.done = true;
 				coroutines.Remove(coroutine);
 				return;
@@ -291,7 +294,7 @@ namespace UnityEngine
 					WaitForFixedUpdate _ => phase == Phase.FixedUpdate && fixedStep > c.yieldFixedStep,
 					WaitForEndOfFrame _ => phase == Phase.EndOfFrame,
 					WaitForSecondsRealtime _ => phase == Phase.Update && Time.time >= c.resumeTime - 1e-5f,
-					Coroutine other => other.done && phase != Phase.FixedUpdate,
+					Coroutine other => other.finished && phase != Phase.FixedUpdate,
 					_ => phase == Phase.Update && Time.frameCount > c.yieldFrame,
 				};
 				if (ready)
