@@ -45,9 +45,8 @@ namespace Cydelor.Math
 			{
 				terms.Add(j++, coefficents[i]);
 			}
-			// Degree ends as the coefficient count, not the highest exponent: (2, 3, 1) gives
-			// Degree 3 for 2x^2+3x+1.
-			Degree = j;
+			// The highest exponent: (2, 3, 1) gives Degree 2 for 2x^2+3x+1.
+			Degree = j - 1;
 		}
 
 		public float Evaluate(float x)
