@@ -153,11 +153,13 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary> Sends the message to every enabled behaviour on the object. </summary>
+		/// <summary> A physics message goes to every behaviour of an active object, disabled ones too, as in Unity. </summary>
 		internal static void SendToObject(GameObject gameObject, string message, params object[] arguments)
 		{
+			if (!gameObject.activeInHierarchy)
+				return;
 			foreach (Component c in gameObject.components.ToArray())
-				if (c is Behaviour b && b.isActiveAndEnabled)
+				if (c is Behaviour b && awoken.Contains(b))
 					Send(b, message, arguments);
 		}
 
