@@ -406,6 +406,13 @@ namespace Host
 			phone.trophyImage = Add<Image>(phone.postgameParent);
 			player.phone = phone;
 
+			// The arm brings the phone up when the player looks down.
+			var arm = Add<Arm>(root);
+			arm.target = phoneObject.transform;
+			arm.focused = Make("Phone Focused", head.transform, new Vector3(0f, -0.3f, 0.35f)).transform;
+			arm.away = Make("Phone Away", head.transform, new Vector3(0.25f, -0.6f, 0.2f)).transform;
+			arm.sensitivity = 2f;
+
 			return player;
 		}
 
@@ -560,6 +567,8 @@ namespace Host
 			var fireworks = Add<FireworksManager>(Make("Fireworks", scene.transform, new Vector3(0, 8f, 30f)));
 			fireworks.fireworks = new[] { MakeFirework(fireworks.transform, 1), MakeFirework(fireworks.transform, 2), MakeFirework(fireworks.transform, 3) };
 			course.fireworksManager = fireworks;
+
+			Add<ShaderUpdater>(scene);
 
 			var mediaAdapter = Add<CourseMediaAdapter>(scene);
 			mediaAdapter.objectiveManager = objectiveManager;

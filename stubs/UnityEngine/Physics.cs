@@ -83,7 +83,8 @@ namespace UnityEngine
 		public Vector3 velocity { get; private set; }
 		public CollisionFlags collisionFlags { get; private set; }
 
-		private Vector3 HalfExtents => new Vector3(radius, Math.Max(height * 0.5f, radius), radius);
+		/// <summary> The capsule's box grown by the skin, so the controller rests a skin away from what it touches. </summary>
+		private Vector3 HalfExtents => new Vector3(radius + skinWidth, Math.Max(height * 0.5f, radius) + skinWidth, radius + skinWidth);
 
 		internal override (Vector3 min, Vector3 max) Bounds => BoundsAt(transform.position);
 
