@@ -20,6 +20,8 @@ namespace Runner.Tests
 			program.Run("look 0 0");
 			program.Run("wait 3.1");
 			program.Run("press Submit");
+			// Looking up, so that no menu item is under the reticle when the next scene starts.
+			program.Run("look 0 -60");
 			program.Run("wait 2.5");
 		}
 
