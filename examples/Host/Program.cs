@@ -123,7 +123,7 @@ namespace Host
 				if (content == before)
 					continue;
 				shown[text] = content;
-				if (content != null || before != null)
+				if (before != null || !string.IsNullOrEmpty(content))
 					Console.WriteLine(content == null ? $"{text.name}: (hidden)" : $"{text.name}: {content}");
 			}
 		}

@@ -40,11 +40,14 @@ namespace UnityEngine
 				obj.destroyed = true;
 		}
 
+		/// <summary> Keeps a root object and its children through scene loads; a child is not kept on its own. </summary>
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject gameObject = target as GameObject ?? (target as Component)?.gameObject;
-			if (gameObject)
-				gameObject.transform.root.gameObject.kept = true;
+			if (gameObject && gameObject.transform.parent == null)
+				gameObject.kept = true;
+			else
+				Debug.LogWarning("DontDestroyOnLoad only works for root objects");
 		}
 
 		public static T FindObjectOfType<T>() where T : Object => FindObjectsOfType<T>().FirstOrDefault();

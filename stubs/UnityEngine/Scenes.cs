@@ -140,7 +140,14 @@ namespace UnityEngine
 		public static void LogFormat(string format, params object[] args) => Console.Error.WriteLine(format, args);
 		public static void LogWarning(object message) => Console.Error.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.Error.WriteLine("Error: " + message);
-		public static void LogException(Exception exception) => Console.Error.WriteLine("Exception: " + exception);
+		private static readonly HashSet<string> loggedExceptions = new HashSet<string>();
+
+		/// <summary> Each distinct exception once, as the console shows them collapsed. </summary>
+		public static void LogException(Exception exception)
+		{
+			if (loggedExceptions.Add(exception.ToString()))
+				Console.Error.WriteLine("Exception: " + exception);
+		}
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0f) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0f, bool depthTest = true) { }
 	}
