@@ -97,6 +97,7 @@ namespace Runner.Tests
 			Assert.Equal(16f, player.velocityModule.speed);
 			Assert.True(player.velocityModule.VirtualHorizontalDirection.x < -0.8f);
 			Assert.True(Played("Pushoff"));
+			Assert.True(Played("Release"));
 		}
 
 		[Fact]

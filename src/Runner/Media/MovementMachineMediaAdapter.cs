@@ -34,6 +34,7 @@ namespace Runner.Media
 			movementMachine.Machine.AddTransitionAction(MovementState.Sliding, MovementAction.DetectGround, PlayImpactGround, Cydelor.Automata.TransitionDirection.Exit);
 			movementMachine.Machine.AddTransitionAction(MovementState.Sliding, MovementAction.Cancel, PlayPushoff, Cydelor.Automata.TransitionDirection.Exit);
 			movementMachine.Machine.AddStateAction(MovementState.WallRunning, PlayGrip, Cydelor.Automata.TransitionDirection.Enter);
+			movementMachine.Machine.AddStateAction(MovementState.WallRunning, PlayRelease, Cydelor.Automata.TransitionDirection.Exit);
 			movementMachine.Machine.AddTransitionAction(MovementState.WallRunning, MovementAction.Cancel, PlayPushoff, Cydelor.Automata.TransitionDirection.Exit);
 			movementMachine.Machine.AddStateAction(MovementState.Mantling, PlayMantle, Cydelor.Automata.TransitionDirection.Enter);
 		}
