@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using Cydelor.Automata;
 using Cydelor.Automata.Events;
 using Runner.Movement.Automata;
-using Runner.MySystem;
 using Runner.PlayerManagement;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Runner.Tests
@@ -58,33 +56,6 @@ namespace Runner.Tests
 			Assert.True(player.movementTasker.canJump);
 			Assert.True(player.velocityModule.updateGravity);
 			Assert.True(player.motor.applyGroundingPull);
-		}
-
-		[Fact]
-		public void QuitListenerConfirmsSwitchesAndExpires()
-		{
-			World.Boot();
-			World.Wait(0.1f);
-			QuitListener quit = Global.quitListener;
-			quit.enabled = true;
-
-			Input.PressButton("Cancel");
-			World.Wait(0.05f);
-			Assert.True(quit.systemCamera.enabled);
-			Assert.Equal("Press again to quit", quit.confirmText.text);
-			Input.BeginTouch();
-			World.Wait(0.05f);
-			Assert.Equal("Tap anywhere to quit", quit.confirmText.text);
-			World.Wait(quit.confirmDuration + 0.1f);
-			Assert.False(quit.systemCamera.enabled);
-
-			Input.PressButton("Cancel");
-			World.Wait(0.05f);
-			Input.PressButton("Cancel");
-			World.Wait(0.05f);
-			Assert.False(quit.enabled);
-			World.Wait(1.5f);
-			Assert.Equal(CONSTANT.BUILDINDEX_MAINMENU, SceneManager.GetActiveScene().buildIndex);
 		}
 
 		private static DynamicDeltaFunction<string, char> Delta()

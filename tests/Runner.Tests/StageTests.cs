@@ -142,8 +142,8 @@ namespace Runner.Tests
 			program.Run("wait " + (quit.confirmDuration + 0.1f));
 			Assert.False(quit.systemCamera.enabled);
 
-			program.Run("tap");
-			program.Run("tap");
+			program.Run("press Cancel");
+			program.Run("press Cancel");
 			Assert.False(quit.enabled);
 			program.Run("wait 1.2");
 			Assert.Equal(CONSTANT.BUILDINDEX_MAINMENU, Scene);
