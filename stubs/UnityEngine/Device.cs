@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum KeyCode { None, Backspace, Tab, Return, Escape, Space, LeftArrow, RightArrow, UpArrow, DownArrow }
+	public enum KeyCode { None, Return, Escape, Space }
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
@@ -97,7 +97,7 @@ namespace UnityEngine
 
 namespace UnityEngine.XR
 {
-	public enum XRNode { LeftEye, RightEye, CenterEye, Head }
+	public enum XRNode { CenterEye }
 
 	public static class XRSettings
 	{

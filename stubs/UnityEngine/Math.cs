@@ -36,9 +36,7 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
-		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
 		public static Vector3 back => new Vector3(0, 0, -1);
 
@@ -332,10 +330,7 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		private static System.Random generator = new System.Random();
-
-		/// <summary> Host side: makes the sequence repeatable. </summary>
-		public static void InitState(int seed) { generator = new System.Random(seed); }
+		private static readonly System.Random generator = new System.Random();
 
 		/// <summary> The upper bound is exclusive. </summary>
 		public static int Range(int minInclusive, int maxExclusive) =>

@@ -96,7 +96,6 @@ namespace UnityEngine
 		}
 
 		public void Clear() { }
-		public void Stop() => isPlaying = false;
 	}
 
 	public class Animator : Behaviour

@@ -78,8 +78,6 @@ namespace UnityEngine
 			all.Add(this);
 		}
 
-		public GameObject gameObject => this;
-
 		public bool activeSelf => isActiveSelf;
 		public bool activeInHierarchy => !destroyed && isActiveSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -188,8 +186,6 @@ namespace UnityEngine
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
-		public Vector3 up => rotation * Vector3.up;
 
 		public Vector3 TransformPoint(Vector3 point) => position + rotation * Vector3.Scale(lossyScale, point);
 

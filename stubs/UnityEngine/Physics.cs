@@ -24,20 +24,13 @@ namespace UnityEngine
 		public Vector3 normal;
 		public float distance;
 		public Collider collider;
-
-		public Transform transform => collider ? collider.transform : null;
 	}
 
 	public class ControllerColliderHit
 	{
-		public CharacterController controller;
 		public Collider collider;
 		public Vector3 point;
 		public Vector3 normal;
-		public Vector3 moveDirection;
-
-		public GameObject gameObject => collider.gameObject;
-		public Transform transform => collider.transform;
 	}
 
 	public abstract class Collider : Component
@@ -81,7 +74,6 @@ namespace UnityEngine
 
 		public bool isGrounded { get; private set; }
 		public Vector3 velocity { get; private set; }
-		public CollisionFlags collisionFlags { get; private set; }
 
 		/// <summary> The capsule's box grown by the skin, so the controller rests a skin away from what it touches. </summary>
 		private Vector3 HalfExtents => new Vector3(radius + skinWidth, Math.Max(height * 0.5f, radius) + skinWidth, radius + skinWidth);
@@ -119,14 +111,13 @@ namespace UnityEngine
 					Vector3 middle = position + center;
 					Vector3 point = new Vector3(Mathf.Clamp(middle.x, min.x, max.x), Mathf.Clamp(middle.y, min.y, max.y), Mathf.Clamp(middle.z, min.z, max.z));
 					point = With(point, axis, step > 0 ? Component(min, axis) : Component(max, axis));
-					hits.Add(new ControllerColliderHit { controller = this, collider = solid, point = point, normal = normal, moveDirection = motion.normalized });
+					hits.Add(new ControllerColliderHit { collider = solid, point = point, normal = normal });
 				}
 			}
 
 			transform.position = position;
 			velocity = Time.deltaTime > 0 ? (position - start) / Time.deltaTime : Vector3.zero;
 			isGrounded = (flags & CollisionFlags.Below) != 0;
-			collisionFlags = flags;
 			foreach (ControllerColliderHit hit in hits)
 				Runtime.SendToObject(gameObject, "OnControllerColliderHit", hit);
 			CheckTriggers();

@@ -69,15 +69,9 @@ namespace UnityEngine
 {
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get; private set; }
-
 		public event Action<AsyncOperation> completed;
 
-		internal void Complete()
-		{
-			isDone = true;
-			completed?.Invoke(this);
-		}
+		internal void Complete() => completed?.Invoke(this);
 	}
 
 	public static class Application
@@ -202,12 +196,6 @@ namespace UnityEngine
 		{
 			layers ??= ProjectSettings.ReadList("TagManager.asset", "layers");
 			return layers.IndexOf(layerName);
-		}
-
-		public static string LayerToName(int layer)
-		{
-			NameToLayer("");
-			return layer >= 0 && layer < layers.Count ? layers[layer] : "";
 		}
 	}
 

@@ -41,6 +41,8 @@ namespace Runner.Tests
 			Assert.Equal("Begin in 3", Banner);
 			Assert.Equal("3", Global.mainPlayer.phone.objectiveText.text);
 			Assert.False(course.terminus.zoneModel.gameObject.activeSelf);
+			Assert.All(course.objectiveManager.objectives, o => Assert.True(o.beaconModel.gameObject.activeSelf));
+			Assert.False(course.terminus.beacon.renderer.enabled);
 			program.Run("look 0 0");
 			program.Run("wait 1");
 			Assert.Equal("Begin in 2", Banner);
@@ -50,8 +52,11 @@ namespace Runner.Tests
 			program.Run("wait 0.6");
 			Assert.True(Global.mainPlayer.body.position.z > start.z + 5f);
 			Assert.Equal("2", Global.mainPlayer.phone.objectiveText.text);
+			Assert.False(course.objectiveManager.objectives[0].beaconModel.gameObject.activeSelf);
+			Assert.False(course.objectiveManager.objectives[0].gemModel.gameObject.activeSelf);
 			program.Run("wait 1.2");
 			Assert.Equal("Exit!", Banner);
+			Assert.True(course.terminus.beacon.renderer.enabled);
 			Assert.True(course.terminus.zoneModel.gameObject.activeSelf);
 			Assert.Equal(Color.white, Global.graphicsManager.beaconMaterial.color);
 
