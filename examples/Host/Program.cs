@@ -51,7 +51,6 @@ namespace Host
 		public void Start(bool gyroscope)
 		{
 			Runtime.Reset();
-			PlayerPrefs.Reload();
 			Input.gyro.enabled = gyroscope;
 			Scenes.RegisterAll();
 			SceneManager.LoadScene(CONSTANT.BUILDINDEX_BOOTSTRAPPER);

@@ -155,7 +155,7 @@ namespace UnityEngine
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
 
 		internal static IEnumerable<Collider> Colliders() =>
-			GameObject.all.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Collider>().Where(c => c.IsLive);
+			GameObject.all.ToArray().SelectMany(g => g.components).OfType<Collider>().Where(c => c.IsLive);
 
 		internal static bool Overlap(Vector3 aMin, Vector3 aMax, Vector3 bMin, Vector3 bMax) =>
 			aMin.x < bMax.x - 1e-5f && aMax.x > bMin.x + 1e-5f &&

@@ -87,6 +87,7 @@ namespace UnityEngine
 			fixedTime = 0;
 			fixedStep = 0;
 			Input.Reset();
+			PlayerPrefs.Reload();
 			SceneManagement.SceneManager.Reset();
 			XR.XRSettings.enabled = false;
 			QualitySettings.level = 0;

@@ -10,22 +10,14 @@ namespace Runner.Tests
 {
 	public class AutomataTests
 	{
-		private static GameObject Box(string name, int layer, Vector3 position, Vector3 size)
-		{
-			var box = new GameObject(name) { layer = layer };
-			box.transform.position = position;
-			box.AddComponent<BoxCollider>().size = size;
-			return box;
-		}
-
 		[Fact]
 		public void MovementMachineJumpsWallRunsAndLandsThroughTheTasker()
 		{
 			World.Boot();
 			Player player = Global.mainPlayer;
 			MovementMachine machine = player.movementMachine;
-			Box("Floor", CONSTANT.LAYER_SOLID_DEFAULT, new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10));
-			Box("Sticky Wall", CONSTANT.LAYER_SOLID_STICKY, new Vector3(1, 2, 0), new Vector3(0.2f, 4, 4));
+			World.Box(CONSTANT.LAYER_SOLID_DEFAULT, new Vector3(0, -0.5f, 0), new Vector3(10, 1, 10));
+			World.Box(CONSTANT.LAYER_SOLID_STICKY, new Vector3(1, 2, 0), new Vector3(0.2f, 4, 4));
 			machine.ResetMachine();
 			player.movementTasker.RestoreJump();
 			Assert.Equal(MovementState.GroundMovement, machine.state);

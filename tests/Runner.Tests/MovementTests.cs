@@ -4,6 +4,7 @@ using Runner.Movement.Automata;
 using Runner.PlayerManagement;
 using UnityEngine;
 using Xunit;
+using static Runner.Tests.World;
 
 namespace Runner.Tests
 {
@@ -22,15 +23,6 @@ namespace Runner.Tests
 			player.StartMovement();
 			player.AcceptInput();
 			return player;
-		}
-
-		private static void Box(int layer, Vector3 position, Vector3 size, Vector3 center = default)
-		{
-			var box = new GameObject("Box") { layer = layer };
-			box.transform.position = position;
-			var collider = box.AddComponent<BoxCollider>();
-			collider.size = size;
-			collider.center = center;
 		}
 
 		private static bool Played(string clip) =>

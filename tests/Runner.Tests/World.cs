@@ -37,7 +37,16 @@ namespace Runner.Tests
 			if (Directory.Exists(DataPath))
 				Directory.Delete(DataPath, true);
 			Runtime.Reset();
-			PlayerPrefs.Reload();
+		}
+
+		/// <summary> A solid box on the layer; obstacles take their pivot on their top, through center. </summary>
+		public static void Box(int layer, Vector3 position, Vector3 size, Vector3 center = default)
+		{
+			var box = new GameObject("Box") { layer = layer };
+			box.transform.position = position;
+			var collider = box.AddComponent<BoxCollider>();
+			collider.size = size;
+			collider.center = center;
 		}
 
 		public static void Wait(float seconds) => Program.Frames((int)Math.Round(seconds / Program.FRAME));
