@@ -106,7 +106,7 @@ namespace Host
 
 		private static LayerMask SolidMask => Mask(CONSTANT.LAYER_SOLID_DEFAULT, CONSTANT.LAYER_SOLID_STICKY, CONSTANT.LAYER_SOLID_OBSTACLE);
 
-		/// <summary> A gaze item: a trigger box on the UI layer, its label and its action. </summary>
+		/// <summary> A gaze item: a trigger box on the UI layer, its label and its action, if any. </summary>
 		private static MenuItem MakeMenuItem(string name, Transform parent, Vector3 position, string label, UnityAction call, float confirmDuration = 1.5f)
 		{
 			GameObject gameObject = Make(name, parent, position, CONSTANT.LAYER_UI);
@@ -115,7 +115,8 @@ namespace Host
 			menuItem.root = gameObject;
 			menuItem.confirmDuration = confirmDuration;
 			menuItem.action = new UnityEvent();
-			menuItem.action.AddListener(call);
+			if (call != null)
+				menuItem.action.AddListener(call);
 			menuItem.text = MakeText(name + " Label", gameObject.transform, label);
 			return menuItem;
 		}
@@ -152,7 +153,6 @@ namespace Host
 
 			var graphicsManager = Add<GraphicsManager>(global);
 			graphicsManager.theme = Theme.Unknown;
-			graphicsManager.tintMaterial = MakeMaterial("Tint");
 			graphicsManager.tintColors = new[] { new Color(0.1f, 0.1f, 0.2f), new Color(0.2f, 0.1f, 0.1f), new Color(0f, 0f, 0.1f) };
 			graphicsManager.flagMaterial = MakeMaterial("Flag");
 			graphicsManager.armMaterial = MakeMaterial("Arm");
@@ -190,6 +190,8 @@ namespace Host
 			ambienceManager.ambienceUrban = ambiences[0];
 			ambienceManager.ambienceUptown = ambiences[1];
 			ambienceManager.ambienceNight = ambiences[2];
+			// B is main until the first SetAmbience; with Sounds on again, Play starts the Urban ambience.
+			ambienceManager.audioSourceB.clip = ambiences[0];
 			ambienceManager.volumes = new[] { 0.6f, 0.5f, 0.4f };
 
 			var audioHelper = Add<AudioHelper>(global);
@@ -202,6 +204,8 @@ namespace Host
 			audioHelper.audioBank.impactSounds = MakeClips(ClipNames.FOLIAGE, ClipNames.BRICK, ClipNames.METAL, ClipNames.GLASS);
 
 			Player player = MakePlayer(global.transform);
+			// The tint colours the material that the player's CameraTinter draws.
+			graphicsManager.tintMaterial = player.cameraTinter.material;
 
 			GameObject bootstrapperObject = Make("Application Bootstrapper");
 			var bootstrapper = Add<ApplicationBootstrapper>(bootstrapperObject);
@@ -242,8 +246,10 @@ namespace Host
 			controller.skinWidth = 0.08f;
 
 			GameObject rotationBasis = Make("Rotation Basis", root.transform);
-			GameObject cameraRig = Make("Camera Rig", rotationBasis.transform);
-			GameObject head = Make("Head", cameraRig.transform, new Vector3(0, EYE_LEVEL, 0));
+			// The rig rests at eye level, where MantleModule and CameraBobModule move it as the eye.
+			GameObject eyeLevel = Make("Eye Level", rotationBasis.transform, new Vector3(0, EYE_LEVEL, 0));
+			GameObject cameraRig = Make("Camera Rig", eyeLevel.transform);
+			GameObject head = Make("Head", cameraRig.transform);
 
 			var body = Add<Body>(root);
 			body.body = root.transform;
@@ -480,7 +486,8 @@ namespace Host
 			// Right: the options, top to bottom.
 			var options = Add<OptionsMenuManager>(Make("Options", scene.transform));
 			string[] names = { "Music", "Sounds", "VR Mode", "Quality", "Speed", "HUD", "Hints" };
-			UnityAction[] calls = { options.CycleMusic, options.CycleSound, options.CycleVRMode, options.CycleQuality, options.CycleSpeed, options.CycleHud, options.CycleHints };
+			// Speed is shown, not cycled, from this menu (CycleSpeed throws): its item runs no action.
+			UnityAction[] calls = { options.CycleMusic, options.CycleSound, options.CycleVRMode, options.CycleQuality, null, options.CycleHud, options.CycleHints };
 			var optionItems = new MenuItem[names.Length];
 			for (int i = 0; i < names.Length; i++)
 				optionItems[i] = MakeMenuItem(names[i], scene.transform, new Vector3(4f, EYE_LEVEL + 1.5f - i * 0.5f, 0), "", calls[i]);

@@ -42,11 +42,21 @@ namespace Runner.Tests
 		}
 
 		[Fact]
-		public void ChoosingACourseFadesAndLoadsItsWorldsFirstStage()
+		public void ChoosingACourseWhileTheMenuFadesInFadesAndLoadsItsWorldsFirstStage()
 		{
-			Program program = ToMenu();
+			Program program = World.Boot();
+			for (int stage = 0; stage < CONSTANT.COUNT_STAGESPERWORLD; stage++)
+				Global.progressManager.Set(0, stage, 1);
+			program.Run("look 0 0");
+			program.Run("wait 3.1");
+			program.Run("press Submit");
+			// Course 2 stays under the reticle from the moment the menu shows, after a 1 s fade;
+			// the menu fades in over 2 s and the course confirms after 1.5 s.
 			program.Run("look 0 -14");
-			program.Run("wait 1.6");
+			program.Run("wait 1.5");
+			Assert.Equal(CONSTANT.BUILDINDEX_MAINMENU, Scene);
+			Assert.True(Global.mainPlayer.cameraTinter.IsFading);
+			program.Run("wait 1.2");
 			Assert.True(Global.mainPlayer.cameraTinter.IsFading);
 			Assert.Equal(CONSTANT.BUILDINDEX_MAINMENU, Scene);
 			program.Run("wait 1.5");
@@ -84,6 +94,9 @@ namespace Runner.Tests
 			Assert.Equal(1, QualitySettings.level);
 			program.Run("wait 1.2");
 			Assert.Equal(2, QualitySettings.level);
+			Choose("90 7.1");
+			Assert.Equal("Standard", options.speedMenuItem.text.text);
+			Assert.Equal(1f, options.speedMenuItem.root.transform.localScale.x);
 			Choose("90 14");
 			Assert.Equal("OFF", options.hudMenuItem.text.text);
 			Assert.False(Global.mainPlayer.phone.gameObject.activeSelf);

@@ -105,9 +105,17 @@ namespace Runner.Tests
 			Box(CONSTANT.LAYER_SOLID_OBSTACLE, new Vector3(0, 0.5f, 4f), new Vector3(4, 0.5f, 3), new Vector3(0, -0.25f, 0));
 			Box(CONSTANT.LAYER_SOLID_OBSTACLE, new Vector3(0, 2.3f, 10.5f), new Vector3(4, 1.8f, 10), new Vector3(0, -0.9f, 0));
 			program.Run("look 0 0");
-			program.Run("wait 0.4");
+			float highestEye = 0f;
+			for (int frame = 0; frame < 24; frame++)
+			{
+				Program.Frames(1);
+				highestEye = Mathf.Max(highestEye, player.body.head.position.y);
+			}
 			Assert.Equal(1, steps);
 			Assert.Equal(0.5f + player.body.characterController.skinWidth, player.body.position.y, 3);
+			// The view eases up onto the step, at most a crouch's height above a standing eye.
+			float standingEye = player.body.position.y + player.body.eyeLevel;
+			Assert.InRange(highestEye, standingEye, standingEye + player.movementTasker.mantleModule.minCrouchHeight);
 
 			program.Run("wait 0.6");
 			Assert.Equal(1, steps);
@@ -115,6 +123,7 @@ namespace Runner.Tests
 			Assert.Equal(2, mantles);
 			Assert.Equal(MovementState.GroundMovement, player.movementMachine.state);
 			Assert.Equal(2.3f + player.body.characterController.skinWidth, player.body.position.y, 3);
+			Assert.Equal(player.body.position.y + player.body.eyeLevel, player.body.head.position.y, 2);
 			Assert.True(player.body.position.z > 6f);
 		}
 	}

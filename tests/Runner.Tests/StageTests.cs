@@ -173,6 +173,15 @@ namespace Runner.Tests
 			Global.optionsManager.CycleUseSounds();
 			audio.Play(AudioCategory.Game, ClipNames.TERMINATE);
 			Assert.DoesNotContain(sources, s => s.clip.name == ClipNames.TERMINATE);
+
+			// After a start with Sounds off, Sounds on in the menu plays the Urban ambience.
+			Program program = ToMenu(keepData: true);
+			AmbienceManager ambience = Global.ambienceManager;
+			Assert.False(ambience.audioSourceA.isPlaying || ambience.audioSourceB.isPlaying);
+			program.Run("look 90 -14");
+			program.Run("wait 1.6");
+			Assert.True(Global.optionsManager.UseSounds);
+			Assert.Contains(new[] { ambience.audioSourceA, ambience.audioSourceB }, s => s.isPlaying && s.clip.name == "Ambience (Urban)");
 		}
 
 		[Fact]
@@ -214,7 +223,7 @@ namespace Runner.Tests
 			Assert.True(graphics.cloudMaterial.IsKeywordEnabled("INVERT_ON"));
 			Assert.Equal(graphics.themeColors[2], player.phone.objectiveText.color);
 			graphics.SetTint(Theme.Uptown);
-			Assert.Equal(graphics.tintColors[1], graphics.tintMaterial.color);
+			Assert.Equal(graphics.tintColors[1], player.cameraTinter.material.color);
 			graphics.SetQualityLevel(Quality.Ultra);
 			Assert.Equal(3, QualitySettings.level);
 

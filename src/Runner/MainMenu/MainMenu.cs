@@ -60,7 +60,7 @@ namespace Runner.MainMenu
             // second, 6–8 to the third.
             var theme = (Theme)(worldIndex / 3);
             Global.graphicsManager.SetTint(theme);
-            yield return Global.mainPlayer.cameraTinter.FadeIn(1f);
+            yield return Global.mainPlayer.cameraTinter.FadeIn(1f, true);
             Global.bootstrapDriver.GoToWorld(worldIndex);
         }
 
@@ -70,7 +70,7 @@ namespace Runner.MainMenu
             // scene change is interrupted.
             Global.progressManager.Clear();
             Global.trackRecordManager.Clear();
-            yield return Global.mainPlayer.cameraTinter.FadeIn(2f);
+            yield return Global.mainPlayer.cameraTinter.FadeIn(2f, true);
             Global.bootstrapDriver.GoToDisclaimer();
         }
     }

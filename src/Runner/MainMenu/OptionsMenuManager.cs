@@ -100,7 +100,7 @@ namespace Runner.MainMenu
             Global.mainPlayer.reticleRaycaster.Deactivate();
             // Input is off and the screen fully tinted before the quality switch, hiding the
             // visible hitch while render settings reload.
-            yield return Global.mainPlayer.cameraTinter.FadeIn(0.5f);
+            yield return Global.mainPlayer.cameraTinter.FadeIn(0.5f, true);
             Global.mainPlayer.cameraTinter.Show();
             // Waiting one frame lets the opaque tint render before the quality change stalls the
             // frame.
