@@ -103,9 +103,12 @@ namespace UnityEngine
 			Input.BeginFrame();
 			XR.InputTracking.ApplyToCameras();
 
-			foreach (Behaviour b in Live())
+			List<Behaviour> live = Live();
+			foreach (Behaviour b in live)
 				if (!started.Contains(b) && b.isActiveAndEnabled && started.Add(b))
 					Send(b, "Start");
+			// Only what has started gets the frame's messages, and starting happens only here, so
+			// this one list serves them all; what is destroyed or disabled meanwhile is skipped.
 
 			while (fixedTime + Time.fixedDeltaTime <= Time.time + 1e-6f)
 			{
@@ -113,17 +116,17 @@ namespace UnityEngine
 				float frameTime = Time.time;
 				Time.time = fixedTime;
 				Time.deltaTime = Time.fixedDeltaTime;
-				SendToStarted("FixedUpdate");
+				SendToStarted(live, "FixedUpdate");
 				fixedStep++;
 				ResumeCoroutines(Phase.FixedUpdate);
 				Time.time = frameTime;
 				Time.deltaTime = deltaTime;
 			}
 
-			SendToStarted("Update");
+			SendToStarted(live, "Update");
 			RunInvocations();
 			ResumeCoroutines(Phase.Update);
-			SendToStarted("LateUpdate");
+			SendToStarted(live, "LateUpdate");
 			ResumeCoroutines(Phase.EndOfFrame);
 			Input.EndFrame();
 		}
@@ -131,9 +134,9 @@ namespace UnityEngine
 		private static List<Behaviour> Live() =>
 			GameObject.all.ToArray().SelectMany(g => g.components.ToArray()).OfType<Behaviour>().Where(b => b && awoken.Contains(b)).ToList();
 
-		private static void SendToStarted(string message)
+		private static void SendToStarted(List<Behaviour> live, string message)
 		{
-			foreach (Behaviour b in Live())
+			foreach (Behaviour b in live)
 				if (started.Contains(b) && b.isActiveAndEnabled)
 					Send(b, message);
 		}
