@@ -51,7 +51,7 @@ namespace Host
 		public void Start(bool gyroscope)
 		{
 			Runtime.Reset();
-			Input.gyro.enabled = gyroscope;
+			SystemInfo.supportsGyroscope = gyroscope;
 			Scenes.RegisterAll();
 			SceneManager.LoadScene(CONSTANT.BUILDINDEX_BOOTSTRAPPER);
 			Frames(1);

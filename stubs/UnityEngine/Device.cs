@@ -1,5 +1,5 @@
 // A stand-in for the Unity engine (the host of the game), not Unity itself: the device's input and
-// the XR head tracking, set through host-side members.
+// hardware, and the XR head tracking, set through host-side members.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -14,9 +14,10 @@ namespace UnityEngine
 		public TouchPhase phase;
 	}
 
-	public sealed class Gyroscope
+	public static class SystemInfo
 	{
-		public bool enabled;
+		/// <summary> Whether the device has a gyroscope; set host side. </summary>
+		public static bool supportsGyroscope { get; set; }
 	}
 
 	public static class Input
@@ -30,8 +31,6 @@ namespace UnityEngine
 		private static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		private static readonly List<Touch> pendingTouches = new List<Touch>();
 		private static Touch[] frameTouches = new Touch[0];
-
-		public static Gyroscope gyro { get; } = new Gyroscope();
 
 		public static bool GetButtonDown(string buttonName) => buttonsDown.Contains(buttonName);
 		public static bool GetKey(KeyCode key) => keysHeld.Contains(key);
@@ -89,7 +88,7 @@ namespace UnityEngine
 			pendingTouches.Clear();
 			keysHeld.Clear();
 			axes.Clear();
-			gyro.enabled = false;
+			SystemInfo.supportsGyroscope = false;
 			XR.InputTracking.SetLocalRotation(XR.XRNode.CenterEye, Quaternion.identity);
 		}
 	}

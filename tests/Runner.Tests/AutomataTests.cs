@@ -48,6 +48,20 @@ namespace Runner.Tests
 			Assert.True(player.movementTasker.canJump);
 			Assert.True(player.velocityModule.updateGravity);
 			Assert.True(player.motor.applyGroundingPull);
+
+			// Losing grip slides down the wall, still set up for it; a reset undoes a wall run.
+			machine.Transition(MovementAction.ExitSurface);
+			player.body.characterController.Move(new Vector3(0.5f, 0, 0));
+			Assert.Equal(MovementState.WallRunning, machine.state);
+			machine.Transition(MovementAction.LoseGrip);
+			Assert.Equal(MovementState.Sliding, machine.state);
+			Assert.True(player.motor.UseManualSidesCollisions);
+			Assert.False(player.velocityModule.updateDirection);
+			machine.Transition(MovementAction.DetectWallSticky);
+			machine.ResetMachine();
+			Assert.Equal(MovementState.GroundMovement, machine.state);
+			Assert.True(player.velocityModule.updateGravity);
+			Assert.False(player.movementTasker.wallRunningModule.enabled);
 		}
 
 		private static DynamicDeltaFunction<string, char> Delta()

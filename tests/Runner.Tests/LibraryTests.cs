@@ -64,6 +64,9 @@ namespace Runner.Tests
 			Assert.True(GeometryHelper.AreClockwise(Vector3.zero, Vector3.forward, new Vector3(1, 0, 1), Vector3.up));
 			Assert.True(GeometryHelper.IsBetween(new Vector3(1, 0, 1), Vector3.right, Vector3.forward));
 			Assert.False(GeometryHelper.IsBetween(-Vector3.right, Vector3.right, Vector3.forward));
+			// Counter clockwise from forward to right is three quarters of a turn.
+			Assert.True(GeometryHelper.IsBetween(-Vector3.right, Vector3.forward, Vector3.right));
+			Assert.False(GeometryHelper.IsBetween(new Vector3(1, 0, 1), Vector3.forward, Vector3.right));
 		}
 
 		[Fact]

@@ -164,6 +164,11 @@ namespace Runner.Tests
 			Assert.False(inputModule.isUsingJoystick);
 			Assert.True(Global.mainPlayer.reticleRaycaster.enabled);
 			Assert.Equal(1f, options.soundsMenuItem.root.transform.localScale.x);
+			// Listening ends in gamepad mode and begins again in gaze mode.
+			program.Run("press Right");
+			inputModule.EndListening();
+			inputModule.BeginListening();
+			Assert.True(Global.mainPlayer.reticleRaycaster.enabled);
 
 			program.Run("look 0 0");
 			program.Run("press Left");

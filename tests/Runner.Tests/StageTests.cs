@@ -209,6 +209,14 @@ namespace Runner.Tests
 			Assert.InRange(music.audioSource.volume, 0.3f, 0.5f);
 			World.Wait(0.6f);
 			Assert.False(music.audioSource.isPlaying);
+			// Playing during a fade-out cancels the fade.
+			music.Play();
+			music.Stop(1f);
+			World.Wait(0.5f);
+			music.Play();
+			World.Wait(0.6f);
+			Assert.True(music.audioSource.isPlaying);
+			Assert.Equal(music.maxVolume, music.audioSource.volume);
 		}
 
 		[Fact]

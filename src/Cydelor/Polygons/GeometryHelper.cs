@@ -143,12 +143,13 @@ namespace Cydelor.Polygons
 		public static bool IsBetween(Vector3 x, Vector3 a, Vector3 b)
 		{
 			// Compares the angle to the bisector with half the angle between a and b; for opposite
-			// a and b the bisector is zero.
+			// a and b the bisector is zero. Where a to b turns clockwise seen from above, the
+			// counter clockwise span is the wider one, outside the narrower.
 			var bisector = a.normalized + b.normalized;
 			float xAngle = Vector3.Angle(x, bisector);
 			float deltaAngle = Vector3.Angle(a, b);
 
-			return xAngle <= (deltaAngle / 2f);
+			return Vector3.Cross(a, b).y > 0 ? xAngle >= (deltaAngle / 2f) : xAngle <= (deltaAngle / 2f);
 		}
 	}
 }

@@ -95,7 +95,7 @@ namespace Runner.CreditsEngine
         {
             // Splits on each newline character, so CRLF and LF files both work; blank lines are
             // dropped.
-            var lines = namesTextAssset.text.Split(System.Environment.NewLine.ToCharArray(), System.StringSplitOptions.RemoveEmptyEntries);
+            var lines = namesTextAssset.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries);
             var dictionary = new MultiDictionary<string, string>(lines.Length);
             foreach (var line in lines)
             {

@@ -26,8 +26,8 @@ namespace Runner.Media
 			this.standFunction = CalculateCubicCurve(0f, 0f, 1f);
 
 			this.baseBobDistance = bobFunction.Evaluate(CRITICALVALUE_MAXIMUM_BOB);
-			// The curve's value at one third is its largest dip; this ratio is the least scale
-			// that Bobbing uses.
+			// The curve's value at one third is its largest dip; this ratio is the largest scale,
+			// either way, that Bobbing uses.
 			this.bobScaleThreshold = maxBobDistance / baseBobDistance;
 		}
 
@@ -58,9 +58,9 @@ namespace Runner.Media
 		{
 			float alpha = 0f;
 			float alphaStep = Time.fixedDeltaTime / duration;
-			// Landing speeds are usually negative, so this Max mostly falls back to the threshold,
-			// while positive speeds larger than it win.
-			float scale = Mathf.Max(bobScaleThreshold, speed);
+			// Landing speeds are usually negative, so the target dips; the clamp keeps the dip
+			// within maxBobDistance.
+			float scale = Mathf.Clamp(speed, -bobScaleThreshold, bobScaleThreshold);
 
 			WaitForFixedUpdate wait = new WaitForFixedUpdate();
 			while (alpha < 1f)

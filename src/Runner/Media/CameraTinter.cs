@@ -37,6 +37,9 @@ namespace Runner.Media {
     public void Show() {
       // Enabling lets OnRenderImage run, since Unity only calls it on enabled components.
       enabled = true;
+      // A running fade would overwrite the alpha and disable the tint.
+      StopAllCoroutines();
+      IsFading = false;
 
       material.SetFloat(ID_ALPHA, 1);
     }

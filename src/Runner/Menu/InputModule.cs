@@ -148,11 +148,15 @@ namespace Runner.Menu
             this.enabled = true;
         }
         /// <summary>
-        /// Leaves gaze mode set so the next BeginListening starts without a highlighted gamepad
-        /// item.
+        /// Leaves gaze mode set, with the reticle raycaster back on if the gamepad had turned it
+        /// off, so the next BeginListening starts without a highlighted gamepad item.
         /// </summary>
         public void EndListening()
         {
+            if (isUsingJoystick)
+            {
+                Global.mainPlayer.reticleRaycaster.Activate();
+            }
             isUsingJoystick = false;
             if (currentVRNavigation != null)
             {

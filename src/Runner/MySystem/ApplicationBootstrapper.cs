@@ -32,7 +32,7 @@ namespace Runner.MySystem
         {
             // Without a gyroscope the game never boots and only the error view is shown, unless
             // overrideGyroCheck is set.
-            if (Input.gyro.enabled || overrideGyroCheck)
+            if (SystemInfo.supportsGyroscope || overrideGyroCheck)
             {
                 Boot();
             }

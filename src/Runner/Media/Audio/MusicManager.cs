@@ -43,11 +43,12 @@ namespace Runner.Media.Audio
 
         public void Play()
         {
-            // Calling Play while already playing does nothing, so a fade in progress is not
-            // restarted at full volume.
+            // Calling Play while already playing does not restart the clip; a fade-out in
+            // progress is cancelled and the volume restored.
+            StopAllCoroutines();
+            audioSource.volume = maxVolume;
             if (audioSource.isPlaying) return;
 
-            audioSource.volume = maxVolume;
             audioSource.Play();
         }
 

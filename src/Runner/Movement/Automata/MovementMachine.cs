@@ -66,6 +66,10 @@ namespace Runner.Movement.Automata
 			// Keeps the current state when an action has no defined transition, instead of
 			// dropping the cursor.
 			Machine.retainCursorOnDeadTransitions = true;
+			// A reset leaves the current state through its exit actions and enters the start state
+			// through its enter actions, so no state's setup outlasts it.
+			Machine.invokeExitActionsOnReset = true;
+			Machine.invokeEnterActionsOnReset = true;
 
 			#region Conditional Actions definition
 			// Ground Movement
@@ -90,9 +94,10 @@ namespace Runner.Movement.Automata
 			Machine.AddStateAction(MovementState.Sliding, BeginWallMovementDefault, TransitionDirection.Enter);
 			Machine.AddStateAction(
 				MovementState.Sliding, ledgeSensor.StartSensing, TransitionDirection.Enter);
-			// The wall normal is captured on the DetectWall transition into Sliding, before the
-			// Sliding enter action reads it for speed scaling.
+			// The wall normal is captured on the DetectWall and LoseGrip transitions into Sliding,
+			// before the Sliding enter action reads it for speed scaling.
 			Machine.AddTransitionAction(MovementState.Sliding, MovementAction.DetectWall, PrepareWallMovement, TransitionDirection.Enter);
+			Machine.AddTransitionAction(MovementState.Sliding, MovementAction.LoseGrip, PrepareWallMovement, TransitionDirection.Enter);
 			Machine.AddTransitionAction(MovementState.Sliding, MovementAction.DetectGround, HitGround, TransitionDirection.Exit);
 			Machine.AddStateAction(MovementState.Sliding, EndWallMovement, TransitionDirection.Exit);
 			Machine.AddStateAction(
@@ -167,12 +172,13 @@ namespace Runner.Movement.Automata
 		}
 
 		/// <summary>
-		/// Puts the machine back at its start state and restores sensing, sliding and speed
-		/// defaults directly, without running enter or exit actions.
+		/// Puts the machine back at its start state through the exit and enter actions, and
+		/// restores sensing, sliding and speed defaults directly.
 		/// </summary>
 		public void ResetMachine()
 		{
 			Machine.Reset();
+			state = default;
 			ledgeSensor.StartSensing();
 			slidingModule.Deactivate();
 			velocityModule.speed = 12f;
