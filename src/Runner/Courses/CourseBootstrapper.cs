@@ -33,7 +33,7 @@ namespace Runner.Courses
             Global.mainPlayer.PresetMovement();
             // The speed is set after PresetMovement and before StartMovement, so the run begins at
             // this speed.
-            Global.mainPlayer.velocityModule.speed = 12f;
+            Global.mainPlayer.velocityModule.speed = CONSTANT.SCALAR_SPEED_GROUNDED;
             Global.mainPlayer.StartMovement();
             Global.mainPlayer.AcceptInput();
 
@@ -106,7 +106,7 @@ namespace Runner.Courses
             {
                 // Only the first stage resets times, HUD, sound and theme; later stages inherit
                 // them.
-                stageTimesBuffer = new float[3];
+                stageTimesBuffer = new float[CONSTANT.COUNT_STAGESPERWORLD];
                 isBeatingBestScore = false;
 
                 // HUD

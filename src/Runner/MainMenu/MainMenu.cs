@@ -58,7 +58,7 @@ namespace Runner.MainMenu
         {
             // Three courses share one theme: courses 0–2 map to the first Theme value, 3–5 to the
             // second, 6–8 to the third.
-            var theme = (Theme)(worldIndex / 3);
+            var theme = (Theme)(worldIndex / CONSTANT.COUNT_WORLDSPERLAND);
             Global.graphicsManager.SetTint(theme);
             yield return Global.mainPlayer.cameraTinter.FadeIn(1f, true);
             Global.bootstrapDriver.GoToWorld(worldIndex);

@@ -12,9 +12,9 @@ namespace Runner.MainMenu
         /* Methods */
         public virtual void UpdatePosterAuto()
         {
-            // Fixed at nine worlds; trackRecordPosterEntries must hold at least nine entries or
+            // One entry per world; trackRecordPosterEntries must hold at least nine entries or
             // this throws.
-            for (var i = 0; i < 9; i++)
+            for (var i = 0; i < CONSTANT.COUNT_WORLD; i++)
             {
                 TrackRecordPosterEntry entry = trackRecordPosterEntries[i];
                 // Titles are one-based: world 0 shows as "1".

@@ -92,7 +92,7 @@ namespace Runner.Movement
             var thetaH = 0.5f * difference;
             thetaH.y = 0f;
             // Speed is at least 12, so a 3 unit move lasts at most 0.25 s.
-            var v0 = Mathf.Max(12f, body.characterController.velocity.magnitude);
+            var v0 = Mathf.Max(CONSTANT.SCALAR_SPEED_MANTLED, body.characterController.velocity.magnitude);
             var duration = DURATION_SCALE * (dy / v0);
 
 

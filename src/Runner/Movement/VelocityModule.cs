@@ -19,7 +19,7 @@ namespace Runner.Movement
 		/// <summary>
 		/// Evaluated once per instance, so a jump multiplier of 1 always produces the same impulse.
 		/// </summary>
-		private readonly float jumpSpeed = Utility.CalculateJumpSpeed(1.0f);
+		private readonly float jumpSpeed = Utility.CalculateJumpSpeed(CONSTANT.LENGTH_HEIGHT_JUMP);
 		public float customGravity;
 		private Vector3 velocity;
 
@@ -46,8 +46,8 @@ namespace Runner.Movement
 			// customGravity applies only while falling. Rising always uses Physics.gravity, so the
 			// two can give different up and down curves.
 			customGravity = Physics.gravity.y;
-			targetSpeed = 12.0f;
-			speed = 12.0f;
+			targetSpeed = CONSTANT.SCALAR_SPEED_GROUNDED;
+			speed = CONSTANT.SCALAR_SPEED_GROUNDED;
 		}
 
 		/// <summary> Sets both the virtual and actual directions to the given direction. </summary>

@@ -181,14 +181,14 @@ namespace Runner.Movement.Automata
 			state = default;
 			ledgeSensor.StartSensing();
 			slidingModule.Deactivate();
-			velocityModule.speed = 12f;
+			velocityModule.speed = CONSTANT.SCALAR_SPEED_GROUNDED;
 		}
 
 		#region Dynamic action methods
 
 		void BeginGroundMovement()
 		{
-			velocityModule.speed = 12f;
+			velocityModule.speed = CONSTANT.SCALAR_SPEED_GROUNDED;
 			this.motor.applyGroundingPull = true;
 		}
 
@@ -222,7 +222,7 @@ namespace Runner.Movement.Automata
 			// Running direction is the horizontal direction with its component into the wall
 			// removed, at a fixed speed of 12, with vertical motion held and gravity off.
 			velocityModule.SetDirection(Utility.ProjectOnPlaneOptimized(velocityModule.VirtualHorizontalDirection, wallRunningModule.Normal).normalized);
-			velocityModule.speed = 12f;
+			velocityModule.speed = CONSTANT.SCALAR_SPEED_GROUNDED;
 			velocityModule.SleepVertical();
 			velocityModule.updateGravity = false;
 			wallRunningModule.Activate();
@@ -261,8 +261,8 @@ namespace Runner.Movement.Automata
 		{
 			Vector3 fwd = Utility.ProjectOnFloor(body.Vision).normalized;
 			velocityModule.SetDirection(fwd);
-			velocityModule.speed = 16f;
-			velocityModule.Jump(1.33f);
+			velocityModule.speed = CONSTANT.SCALAR_SPEED_PUSHOFF;
+			velocityModule.Jump(CONSTANT.LENGTH_HEIGHT_JUMP_PUSHOFF);
 		}
 
 		void BeginMantle()
@@ -283,9 +283,9 @@ namespace Runner.Movement.Automata
 
 		void EndMantle()
 		{
-			this.velocityModule.speed = 12f;
-			this.velocityModule.targetSpeed = 12f;
-			this.velocityModule.acceleration = 0.25f;
+			this.velocityModule.speed = CONSTANT.SCALAR_SPEED_GROUNDED;
+			this.velocityModule.targetSpeed = CONSTANT.SCALAR_SPEED_GROUNDED;
+			this.velocityModule.acceleration = CONSTANT.SCALAR_ACCELERATION_GROUNDED;
 			this.cameraBobModule.Stand();
 			groundMovementModule.ResumeMotor();
 		}
