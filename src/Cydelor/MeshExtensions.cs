@@ -17,7 +17,6 @@ namespace Cydelor
 		public static Mesh Flip(this Mesh mesh)
 		{
 
-			int vertexCount = mesh.vertexCount;
 			var vertices = new List<Vector3>(mesh.vertices);
 			var normals = new List<Vector3>(mesh.normals);
 			for (int i = 0; i < mesh.vertexCount; i++)

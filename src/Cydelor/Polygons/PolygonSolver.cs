@@ -276,10 +276,8 @@ namespace Cydelor.Polygons
 		{
 			for (int i = 0; i < solver.N; i++)
 			{
-				int previous = (i - 1 + solver.N) % solver.N;
 				int current = (i) % solver.N;
 				int next = (i + 1) % solver.N;
-				Vector3 p0 = solver.vertices[previous];
 				Vector3 p1 = solver.vertices[current];
 				Vector3 p2 = solver.vertices[next];
 				Vector3 position = (p1 + p2) / 2f;

@@ -20,8 +20,7 @@ namespace Runner.Media.Audio
 			for (int i = 0; i < audioSourceCapacity; i++)
 			{
 				var go = new GameObject("Audio Source");
-				var t = go.transform;
-				t.SetParent(this.transform);
+				go.transform.SetParent(this.transform);
 				var audioSource = go.AddComponent<AudioSource>();
 				audioSources.AddLast(audioSource);
 			}

@@ -267,7 +267,6 @@ namespace Runner.Movement.Automata
 
 		void BeginMantle()
 		{
-			var velocity = this.velocityModule.Velocity;
 			groundMovementModule.PauseMotor();
 			// Any other mantle type starts no motion, though the motor stays paused.
 			switch (ledgeTester.MantleType)
