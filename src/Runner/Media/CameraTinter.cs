@@ -18,7 +18,7 @@ namespace Runner.Media {
     public Material material;
 
     /// <summary>
-    /// Chaeck whether the tinter is still doing a fade process.
+    /// Checks whether the tinter is still doing a fade process.
     /// </summary>
     /// <value>True if the tinter is fading in/out, otherwise false.</value>
     public bool IsFading { get; private set; }

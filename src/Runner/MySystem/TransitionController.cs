@@ -62,12 +62,11 @@ namespace Runner.MySystem
 		}
 
 		/// <summary>
-		/// The parameter is a build index, not a world index; Single mode unloads all
-		/// non-persistent scenes.
+		/// Single mode unloads all non-persistent scenes.
 		/// </summary>
-		private void Load(int worldIndex)
+		private void Load(int buildIndex)
 		{
-			AsyncOperation operation = SceneManager.LoadSceneAsync(worldIndex, LoadSceneMode.Single);
+			AsyncOperation operation = SceneManager.LoadSceneAsync(buildIndex, LoadSceneMode.Single);
 			operation.completed += HandleLoadCompleted;
 		}
 	}
