@@ -3,8 +3,6 @@ using UnityEngine;
 
 namespace Runner.Movement
 {
-    using static Utility;
-
     /// <summary>
     /// Turns CharacterController hits into enter, stay and exit events, split into solid layers and
     /// others.
